@@ -1,0 +1,44 @@
+using BRIRILIO.Helper;
+using BRIRILIO.Language;
+using HandyControl.Controls;
+using System;
+using System.Net.Http;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace BRIRILIO.Controls.Dialogs
+{
+    /// <summary>
+    /// UpdateLogDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class UpdateLogDialog : UserControl
+    {
+        private Action updateAction;
+
+        public UpdateLogDialog(
+            UpdateHelper helper,
+            string updateKey, 
+            string applyKey,
+            string cancelKey,
+            Action updateAction)
+        {
+            InitializeComponent();
+            this.updateAction = updateAction;
+            versionContent.Text = LanguageLoader.GetLang(updateKey) + " " + helper.Version?.ToString();
+            logContent.Text = helper.Log;
+            applyButton.Content = LanguageLoader.GetLang(applyKey);
+            cancelButton.Content = LanguageLoader.GetLang(cancelKey);
+        }
+
+        private void Close(object sender, RoutedEventArgs e)
+        {
+            Dialog.Close("Main");
+        }
+
+        private void Upgrade(object sender, RoutedEventArgs e)
+        {
+            Dialog.Close("Main");
+            updateAction.Invoke();
+        }
+    }
+}

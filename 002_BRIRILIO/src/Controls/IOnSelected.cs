@@ -1,0 +1,7 @@
+namespace BRIRILIO.Controls
+{
+    public interface IOnSelected
+    {
+        void OnSelected();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRILIO.Message;
+
+/// <summary>
+/// This is a marker message with no payload; the type alone signals the event.
+/// </summary>
+public class LanguageMessage
+{
+}
