@@ -12,14 +12,14 @@ public static class HexHelper
         return Convert.ToUInt16((high << 8) | low);
     }
 
-    public static void DivideByte(ushort b, out byte high, out byte low)
+    public static void DivideByte(this ushort b, out byte high, out byte low)
     {
         // Both parts always fit in a byte, so Convert.ToByte never overflows here.
         high = Convert.ToByte(b >> 8);
         low = Convert.ToByte(b & 0xff);
     }
 
-    public static byte BoolToByte(bool res)
+    public static byte BoolToByte(this bool res)
     {
         return BoolToByte(res, 1, 0);
     }
@@ -32,7 +32,7 @@ public static class HexHelper
     /// <summary>
     /// Only exactly 1 maps to true; 2 to 255 map to false.
     /// </summary>
-    public static bool ByteToBool(byte b)
+    public static bool ByteToBool(this byte b)
     {
         return b == 1;
     }

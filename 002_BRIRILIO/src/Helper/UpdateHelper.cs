@@ -1,5 +1,5 @@
-using BRIRILIO.Configration;
 using BRIRILIO.Model;
+using BRIRILIO.Protocol;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -41,11 +41,11 @@ namespace BRIRILIO.Helper
                     }
                     try
                     {
-                        content = await GetContent(Constants.UPGRADE_SITE_1);
+                        content = await GetContent(DeviceInfo.DeviceUpgradeUrl1);
                     }
                     catch
                     {
-                        content = await GetContent(Constants.UPGRADE_SITE_2);
+                        content = await GetContent(DeviceInfo.DeviceUpgradeUrl2);
                     }
                     JObject obj = JObject.Parse(content);
                     if (obj.ContainsKey(upgradeName))

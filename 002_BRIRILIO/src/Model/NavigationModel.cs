@@ -27,5 +27,12 @@ namespace BRIRILIO.Model
         private Type type;
 
         public Type Type => type;
+
+        public NavigationModel(string textKey, object data, Type type) : base(nameof(Text))
+        {
+            this.textKey = textKey;
+            this.data = data;
+            this.type = type;
+        }
     }
 }

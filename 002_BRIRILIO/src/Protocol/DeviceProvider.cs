@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using BRIRILIO.Message;
 using BRIRILIO.Model.Controller.View;
 using BRIRILIO.Model.Controller.ViewObject;
-using BRIRILIO.Protocol.Abstract;
 using BRIRILIO.Protocol.Interface;
 using HidSharp;
 using Microsoft.Extensions.DependencyInjection;

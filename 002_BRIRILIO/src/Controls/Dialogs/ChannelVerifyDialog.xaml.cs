@@ -134,6 +134,11 @@ namespace BRIRILIO.Controls.Dialogs
             set => SetValue(GridRowsProperty, value);
         }
 
+        /// <summary>
+        /// One search entry for each LED of the loaded map.
+        /// </summary>
+        public SearchLEDModel[] SearchLEDs { get; private set; }
+
         #endregion
 
         #region Constructors
@@ -153,6 +158,7 @@ namespace BRIRILIO.Controls.Dialogs
             _ledPoints = new ObservableCollection<LedPointModel>();
             LedPoints = _ledPoints;
             LoadLedMapFromDevice();
+            SearchLEDs = _ledPoints.Select(x => new SearchLEDModel(null, (ushort)x.Index)).ToArray();
             // The worker may be null, and then no breathe preview is started.
             _worker?.StartModelEditorBreathe(_channel);
 

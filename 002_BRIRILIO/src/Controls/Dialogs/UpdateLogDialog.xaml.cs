@@ -1,6 +1,6 @@
 using BRIRILIO.Helper;
-using BRIRILIO.Language;
 using HandyControl.Controls;
+using HandyControl.Properties.Langs;
 using System;
 using System.Net.Http;
 using System.Windows;
@@ -24,10 +24,10 @@ namespace BRIRILIO.Controls.Dialogs
         {
             InitializeComponent();
             this.updateAction = updateAction;
-            versionContent.Text = LanguageLoader.GetLang(updateKey) + " " + helper.Version?.ToString();
+            versionContent.Text = LangProvider.GetLang(updateKey) + " " + helper.Version?.ToString();
             logContent.Text = helper.Log;
-            applyButton.Content = LanguageLoader.GetLang(applyKey);
-            cancelButton.Content = LanguageLoader.GetLang(cancelKey);
+            applyButton.Content = LangProvider.GetLang(applyKey);
+            cancelButton.Content = LangProvider.GetLang(cancelKey);
         }
 
         private void Close(object sender, RoutedEventArgs e)

@@ -1,5 +1,3 @@
-using BRIRILIO.Closures;
-using BRIRILIO.Configration;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -9,5 +9,6 @@ public partial class DeviceMenuView : UserControl
     {
         InitializeComponent();
         DataContext = viewModel;
+        Unloaded += (_, _) => viewModel.UnloadCommand.Execute(null);
     }
 }

@@ -29,7 +29,7 @@ namespace BRIRILIO.Protocol.Controller
 			Version = version;
 			Stream = stream;
 			ActualDeviceName = actualDeviceName;
-			Fans = Enumerable.Range(1, fanCount).Select(x => new FanModel(x)).ToArray();
+			Fans = Enumerable.Range(1, fanCount).Select(x => new FanModel(x, 0, null)).ToArray();
 			Updater = new ControllerAsyncFanUpdater(this);
 		}
 

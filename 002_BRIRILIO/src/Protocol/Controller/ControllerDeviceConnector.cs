@@ -1,4 +1,3 @@
-using BRIRILIO.Protocol.Abstract;
 using BRIRILIO.Protocol.Interface;
 using HidSharp;
 using System;

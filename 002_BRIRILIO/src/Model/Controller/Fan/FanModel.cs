@@ -6,6 +6,8 @@ using System.Windows;
 
 namespace BRIRILIO.Model.Controller.Fan;
 
+using ModeModel = BRIRILIO.Model.Controller.ViewObject.ModeModel;
+
 public partial class FanModel(int fanIndex, byte fanValue, ModeModel fanStatic) : LocalizationModel
 {
     private int _fanIndex = fanIndex;

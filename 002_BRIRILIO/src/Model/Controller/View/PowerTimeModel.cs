@@ -6,6 +6,8 @@ using BRIRILIO.Model.Controller.ViewObject;
 
 namespace BRIRILIO.Model.Controller.View
 {
+    using ModeModel = BRIRILIO.Model.Controller.ViewObject.ModeModel;
+
     /// <summary>
     /// Power-on mode and delay. Plain setters notify PropertyCommited; the WithoutUpdate setters
     /// only update the bindings.

@@ -28,5 +28,13 @@ namespace BRIRILIO.Model.Controller.ViewObject
         private EffectDisabled disabled;
 
         public EffectDisabled Disabled => disabled;
+
+        public EffectTypeModel(string textKey, string imagePath, byte data, EffectDisabled disabled) : base(nameof(Text))
+        {
+            this.textKey = textKey;
+            this.imagePath = imagePath;
+            this.data = data;
+            this.disabled = disabled;
+        }
     }
 }

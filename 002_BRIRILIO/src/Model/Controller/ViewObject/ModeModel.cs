@@ -18,5 +18,11 @@ namespace BRIRILIO.Model.Controller.ViewObject
         private byte type;
 
         public byte Type => type;
+
+        public ModeModel(string textKey, byte type) : base(nameof(Text))
+        {
+            this.textKey = textKey;
+            this.type = type;
+        }
     }
 }

@@ -3,7 +3,7 @@ using HandyControl.Properties.Langs;
 
 namespace BRIRILIO.Model.Controller.ViewObject;
 
-public partial class RGBDeviceModel(string text, byte deviceType, bool isStrimer, byte defaultDeviceCount, ushort deviceLedCount = 0, ushort deviceWidth = 0, byte deviceHeight = 0, string imagePath = null) : LocalizationModel
+public partial class RGBDeviceModel(string text, byte deviceType, ushort deviceLedCount, ushort deviceWidth, byte deviceHeight, bool isStrimer, byte defaultDeviceCount, string imagePath = null) : LocalizationModel
 {
     /// <summary>
     /// The key is stored rather than the resolved text, so Text can re-resolve it in the current

@@ -16,6 +16,13 @@ namespace BRIRILIO.Model.Controller.ViewObject
 
         public byte Data => data;
 
+        public RainbowModel(string textKey, byte data, RainbowColorNodeModel[] colorNodes) : base(nameof(Text))
+        {
+            this.textKey = textKey;
+            this.data = data;
+            ColorNodes = colorNodes;
+        }
+
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(GradientStops))]
         private RainbowColorNodeModel[] colorNodes;

@@ -13,8 +13,8 @@ using BRIRILIO.Protocol;
 using BRIRILIO.Protocol.Controller;
 using HandyControl.Controls;
 using HandyControl.Properties.Langs;
-using HandyControl.Themes;
 using Point = System.Windows.Point;
+using ModeModel = BRIRILIO.Model.Controller.ViewObject.ModeModel;
 
 namespace BRIRILIO.Pages.Controller.ViewModel;
 

@@ -553,7 +553,7 @@ public partial class StartupEffectViewModel : ObservableObject
                     channel.RaiseAllPropertyChanged();
                     // The return value is ignored, so a failed channel write does not stop the
                     // import or show an error.
-                    _deviceIocService.WriteDeviceData(channel);
+                    _deviceIocService.WriteDeviceData(channel, null);
                 }
 
                 // Older or hand-edited files may lack gradient nodes; in that case the current

@@ -1,0 +1,29 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+using BRIRILIO.Pages.Controller.ViewModel;
+
+namespace BRIRILIO.Pages.Controller;
+
+/// <summary>
+/// A click on a cell turns it on or off.
+/// </summary>
+public partial class ShapeEditorView : UserControl
+{
+    private readonly ShapeEditorViewModel _viewModel;
+
+    public ShapeEditorView(ShapeEditorViewModel viewModel)
+    {
+        InitializeComponent();
+        DataContext = _viewModel = viewModel;
+    }
+
+    private void OnCellMouseDown(object sender, MouseButtonEventArgs e)
+    {
+        if (ItemsControl.ContainerFromElement(CellGrid, (System.Windows.DependencyObject)e.OriginalSource) is ContentPresenter cell)
+        {
+            var index = CellGrid.ItemContainerGenerator.IndexFromContainer(cell);
+            _viewModel.Cells[index] = !_viewModel.Cells[index];
+            cell.Content = _viewModel.Cells[index];
+        }
+    }
+}

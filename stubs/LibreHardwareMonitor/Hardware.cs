@@ -1,0 +1,87 @@
+// Plain stand-in for LibreHardwareMonitor: the hardware sensors are a device this machine does not
+// reach, so Computer opens and finds no hardware; only the members BRIRILIO calls.
+using System.Collections.Generic;
+
+namespace LibreHardwareMonitor.Hardware;
+
+public enum SensorType
+{
+    Temperature
+}
+
+public enum HardwareType
+{
+}
+
+public class Identifier(params string[] parts)
+{
+    public override string ToString() => "/" + string.Join("/", parts);
+}
+
+public interface IParameter
+{
+}
+
+public interface ISensor
+{
+    IHardware Hardware { get; }
+    string Name { get; }
+    Identifier Identifier { get; }
+    float? Value { get; }
+    float? Max { get; }
+    float? Min { get; }
+    SensorType SensorType { get; }
+}
+
+public interface IHardware
+{
+    string Name { get; }
+    HardwareType HardwareType { get; }
+    ISensor[] Sensors { get; }
+    IHardware[] SubHardware { get; }
+    void Update();
+    void Accept(IVisitor visitor);
+}
+
+public interface IComputer
+{
+    void Accept(IVisitor visitor);
+    void Traverse(IVisitor visitor);
+}
+
+public interface IVisitor
+{
+    void VisitComputer(IComputer computer);
+    void VisitHardware(IHardware hardware);
+    void VisitSensor(ISensor sensor);
+    void VisitParameter(IParameter parameter);
+}
+
+public class Computer : IComputer
+{
+    private readonly List<IHardware> _hardware = [];
+
+    public bool IsCpuEnabled { get; set; }
+    public bool IsGpuEnabled { get; set; }
+    public bool IsStorageEnabled { get; set; }
+
+    public IList<IHardware> Hardware => _hardware;
+
+    /// <summary>
+    /// No sensor driver is reachable, so opening finds no hardware.
+    /// </summary>
+    public void Open()
+    {
+        _hardware.Clear();
+    }
+
+    public void Accept(IVisitor visitor) => visitor.VisitComputer(this);
+
+    public void Traverse(IVisitor visitor)
+    {
+        foreach (var hardware in _hardware)
+        {
+            hardware.Accept(visitor);
+        }
+    }
+}
