@@ -15,6 +15,14 @@ public partial class ShapeEditorView : UserControl
     {
         InitializeComponent();
         DataContext = _viewModel = viewModel;
+        // Clearing or loading may refill the same array, which the binding alone would not show.
+        viewModel.PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(ShapeEditorViewModel.Cells))
+            {
+                CellGrid.Items.Refresh();
+            }
+        };
     }
 
     private void OnCellMouseDown(object sender, MouseButtonEventArgs e)

@@ -10,6 +10,7 @@ using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BRIRILIO.Controls.Dialogs;
+using BRIRILIO.Converters;
 using BRIRILIO.Helper;
 using BRIRILIO.Model.Controller.Entity;
 using BRIRILIO.Model.Controller.Export;
@@ -507,7 +508,7 @@ public partial class StartupEffectViewModel : ObservableObject
                 MirrorY = x.MirrorY
             }).ToArray()
         };
-        var json = JsonConvert.SerializeObject(model, Formatting.Indented);
+        var json = JsonConvert.SerializeObject(model, Formatting.Indented, new MediaColorConverter());
         File.WriteAllText(file, json);
     }
 
@@ -522,7 +523,7 @@ public partial class StartupEffectViewModel : ObservableObject
         try
         {
             var json = File.ReadAllText(file);
-            root = JsonConvert.DeserializeObject<ExportRoot>(json);
+            root = JsonConvert.DeserializeObject<ExportRoot>(json, new MediaColorConverter());
 
             await DialogHelper.Loading(() =>
             {
