@@ -45,7 +45,6 @@ public interface IHardware
 
 public interface IComputer
 {
-    void Accept(IVisitor visitor);
     void Traverse(IVisitor visitor);
 }
 

@@ -27,18 +27,20 @@ public class Dialog : Border
         }
     }
 
+    private readonly Border _box;
+
     private Dialog(object content)
     {
         SetResourceReference(BackgroundProperty, "DialogMaskBrush");
-        var box = new Border
+        _box = new Border
         {
             Padding = new Thickness(16),
             HorizontalAlignment = HorizontalAlignment.Center,
             VerticalAlignment = VerticalAlignment.Center,
-            Child = new ContentPresenter { Content = content }
+            Child = content as UIElement ?? new ContentPresenter { Content = content }
         };
-        box.SetResourceReference(BackgroundProperty, "RegionBrush");
-        Child = box;
+        _box.SetResourceReference(BackgroundProperty, "RegionBrush");
+        Child = _box;
     }
 
     public static Dialog Show(object content, string token)
@@ -55,13 +57,15 @@ public class Dialog : Border
     public static Dialog Show<T>(string token) where T : new() => Show(new T(), token);
 
     /// <summary>
-    /// Closes the dialog shown last under the token.
+    /// Closes the dialog shown last under the token; its content is released, so it can be shown
+    /// again.
     /// </summary>
     public static void Close(string token)
     {
         if (Hosts.TryGetValue(token, out var host) && host.Children.OfType<Dialog>().LastOrDefault() is { } dialog)
         {
             host.Children.Remove(dialog);
+            dialog._box.Child = null;
         }
     }
 }
