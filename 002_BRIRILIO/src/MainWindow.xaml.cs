@@ -14,6 +14,8 @@ namespace BRIRILIO
             // Set explicitly because the first window shown is the load window, and the
             // single-instance listener restores Application.Current.MainWindow.
             Application.Current.MainWindow = this;
+            // Created now, so the tray icon is there after a silent start that never shows this window.
+            NotifyIcon.ForceCreate(false);
         }
 
         private void NotifyIconShowClick(object sender, RoutedEventArgs e) => Show();

@@ -72,6 +72,7 @@ public class SimplePaintElement : Canvas
 		DragBegunCommand?.Execute(null);
 		_begunMousePosition = e.GetPosition(DragParent);
 		_begunElementPosition = GetPosition();
+		_dragOffset = default;
 		_isDragging = true;
 		// Capturing the mouse keeps move and up events arriving while the pointer is outside the
 		// element.

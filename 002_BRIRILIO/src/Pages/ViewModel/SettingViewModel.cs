@@ -39,7 +39,7 @@ public partial class SettingViewModel : ObservableObject
     {
         get
         {
-            var location = Assembly.GetEntryAssembly()!.Location;
+            var location = Environment.ProcessPath;
             return $"\"{location}\" -slient";
         }
     }

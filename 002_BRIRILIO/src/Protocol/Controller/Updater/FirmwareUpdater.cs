@@ -65,6 +65,10 @@ public class FirmwareUpdater : IDisposable
 
                 Thread.Sleep(500);
             });
+            if (!upgradeSuccess)
+            {
+                break;
+            }
         }
 
         if (upgradeSuccess)
