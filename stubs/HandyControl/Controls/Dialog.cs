@@ -1,5 +1,5 @@
 // Stand-in for HandyControl: shows content over the panel that registered a token
-// (hc:Dialog.Token="Main") until Close is called with that token.
+// (hc:Dialog.Token="Main") until Close is called with that token, which closes them all.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,12 +57,16 @@ public class Dialog : Border
     public static Dialog Show<T>(string token) where T : new() => Show(new T(), token);
 
     /// <summary>
-    /// Closes the dialog shown last under the token; its content is released, so it can be shown
+    /// Closes every dialog shown under the token; their content is released, so it can be shown
     /// again.
     /// </summary>
     public static void Close(string token)
     {
-        if (Hosts.TryGetValue(token, out var host) && host.Children.OfType<Dialog>().LastOrDefault() is { } dialog)
+        if (!Hosts.TryGetValue(token, out var host))
+        {
+            return;
+        }
+        foreach (var dialog in host.Children.OfType<Dialog>().ToList())
         {
             host.Children.Remove(dialog);
             dialog._box.Child = null;

@@ -134,10 +134,18 @@ namespace BRIRILIO.Controls.Dialogs
             set => SetValue(GridRowsProperty, value);
         }
 
+        public static readonly DependencyProperty SearchLEDsProperty =
+            DependencyProperty.Register(nameof(SearchLEDs), typeof(SearchLEDModel[]), typeof(ChannelVerifyDialog),
+                new PropertyMetadata());
+
         /// <summary>
         /// One search entry for each LED of the loaded map.
         /// </summary>
-        public SearchLEDModel[] SearchLEDs { get; private set; }
+        public SearchLEDModel[] SearchLEDs
+        {
+            get => (SearchLEDModel[])GetValue(SearchLEDsProperty);
+            set => SetValue(SearchLEDsProperty, value);
+        }
 
         #endregion
 
