@@ -1,5 +1,6 @@
 // Plain stand-in for LibreHardwareMonitor: the hardware sensors are a device this machine does not
-// reach, so Computer opens and finds no hardware; only the members BRIRILIO calls.
+// reach, so Computer opens and finds one stand-in CPU (when IsCpuEnabled) with one temperature
+// sensor that reads a plain 40 °C; only the members BRIRILIO calls.
 using System.Collections.Generic;
 
 namespace LibreHardwareMonitor.Hardware;
@@ -11,6 +12,7 @@ public enum SensorType
 
 public enum HardwareType
 {
+    Cpu
 }
 
 public class Identifier(params string[] parts)
@@ -67,11 +69,15 @@ public class Computer : IComputer
     public IList<IHardware> Hardware => _hardware;
 
     /// <summary>
-    /// No sensor driver is reachable, so opening finds no hardware.
+    /// No sensor driver is reachable, so opening finds only the stand-in CPU.
     /// </summary>
     public void Open()
     {
         _hardware.Clear();
+        if (IsCpuEnabled)
+        {
+            _hardware.Add(new StandInCpu());
+        }
     }
 
     public void Accept(IVisitor visitor) => visitor.VisitComputer(this);
@@ -83,4 +89,34 @@ public class Computer : IComputer
             hardware.Accept(visitor);
         }
     }
+}
+
+internal class StandInCpu : IHardware
+{
+    public StandInCpu() => Sensors = [new StandInTemperature(this)];
+
+    public string Name => "Stand-in CPU";
+    public HardwareType HardwareType => HardwareType.Cpu;
+    public ISensor[] Sensors { get; }
+    public IHardware[] SubHardware { get; } = [];
+
+    /// <summary>
+    /// The reading is plain, so there is nothing to refresh.
+    /// </summary>
+    public void Update()
+    {
+    }
+
+    public void Accept(IVisitor visitor) => visitor.VisitHardware(this);
+}
+
+internal class StandInTemperature(IHardware hardware) : ISensor
+{
+    public IHardware Hardware { get; } = hardware;
+    public string Name => "Stand-in temperature";
+    public Identifier Identifier { get; } = new("standin-cpu", "temperature", "0");
+    public float? Value => 40;
+    public float? Max => 40;
+    public float? Min => 40;
+    public SensorType SensorType => SensorType.Temperature;
 }
