@@ -9,7 +9,7 @@ namespace BRIRILIO
     {
         /// <summary>
         /// CreateSubKey opens the key or creates it, so reads and writes never see a missing key;
-        /// each access opens a new handle.
+        /// each access opens a new handle, which its user disposes.
         /// </summary>
         private static RegistryKey SoftwareKey => Registry.CurrentUser.CreateSubKey("SOFTWARE\\BRIRILIOLink", true);
         /// <summary>
@@ -20,7 +20,8 @@ namespace BRIRILIO
         {
             try
             {
-                if (SoftwareKey.GetValue("Config", null) is string Json)
+                using var softwareKey = SoftwareKey;
+                if (softwareKey.GetValue("Config", null) is string Json)
                 {
                     var Instance = JsonConvert.DeserializeObject<RegistryConfig>(Json);
                     if (Instance != null)
@@ -45,7 +46,8 @@ namespace BRIRILIO
         public static void Save()
         {
             string Json = JsonConvert.SerializeObject(Current);
-            SoftwareKey.SetValue("Config", Json);
+            using var softwareKey = SoftwareKey;
+            softwareKey.SetValue("Config", Json);
         }
 
         public string? Language { get; set; }

@@ -59,6 +59,7 @@ public class SimpleDragElement : Canvas
 		DragItem.IsSelected = true;
 		_begunMousePosition = e.GetPosition(DragParent);
 		_begunElementPosition = GetPosition();
+		_dragOffset = default;
 		_isDragging = true;
 		// Capture keeps move and up events coming while the pointer leaves the element.
 		CaptureMouse();

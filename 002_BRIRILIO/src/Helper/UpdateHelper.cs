@@ -37,7 +37,7 @@ namespace BRIRILIO.Helper
                     {
                         availableUrl = url;
                         var response = await client.GetAsync($"{url}/upgrade/upgrade.json", cts.Token);
-                        return await response.Content.ReadAsStringAsync();
+                        return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                     }
                     try
                     {

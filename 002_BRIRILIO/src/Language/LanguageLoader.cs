@@ -40,11 +40,11 @@ namespace BRIRILIO.Language
                     Langs.Add(new CustomLanguage(code, lines));
                 }
             }
-            using (SettingRegister)
+            using (var settingRegister = SettingRegister)
             {
                 // The fallback equals the built-in language's name, so with no saved choice the
                 // built-in language is used.
-                var name = (string)SettingRegister.GetValue("Language", "中文");
+                var name = (string)settingRegister.GetValue("Language", "中文");
                 var lang = Langs.Find(x => x.LangName == name);
                 if (lang == null)
                     lang = Langs[0];
@@ -59,10 +59,16 @@ namespace BRIRILIO.Language
             #region 获取默认语言
             // Writes the built-in strings to the working directory, one per line in sorted-key
             // order. A .lang file is a name line followed by lines in this same order, so a string
-            // containing a line break shifts every later entry.
+            // containing a line break shifts every later entry. A folder that cannot be written
+            // gets no example.
             var result = DefaultDic.Keys.OfType<string>().OrderBy(x => x);
             var str = string.Join("\n", result.Select(x => DefaultDic[x]));
-            File.WriteAllText("example.txt", str);
+            try
+            {
+                File.WriteAllText("example.txt", str);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
             #endregion
         }
 
@@ -85,15 +91,14 @@ namespace BRIRILIO.Language
 
         public static void SetLanguage(LanguageModel lang)
         {
-            using (SettingRegister)
+            using (var settingRegister = SettingRegister)
             {
-                SettingRegister.SetValue("Language", lang.LangName);
+                settingRegister.SetValue("Language", lang.LangName);
             }
 
             // A new language takes effect only after relaunching, because the dictionaries are
             // built in OnLoad.
-            var assembly = Assembly.GetEntryAssembly();
-            Process.Start(assembly.Location);
+            Process.Start(Environment.ProcessPath!);
             Application.Current.Shutdown();
         }
 

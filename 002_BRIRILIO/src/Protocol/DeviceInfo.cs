@@ -9,8 +9,8 @@ namespace BRIRILIO.Protocol;
 
 public static class DeviceInfo
 {
-    public const string DeviceUpgradeUrl1 = @"http://www.firmware-update.example";
-    public const string DeviceUpgradeUrl2 = @"http://www.firmware-update-cn.example";
+    public const string DeviceUpgradeUrl1 = @"https://www.firmware-update.example";
+    public const string DeviceUpgradeUrl2 = @"https://www.firmware-update-cn.example";
 
     /// <summary>
     /// Fan curve choices. The value is 0 to 3 here, but the same resource keys appear in FanStatics
@@ -882,7 +882,7 @@ public static class DeviceInfo
             @"/Images/DRGBV4V5.png"),
         new("SelviDor C16 V5F", 9350, 0x3229, DEFAULT_EFFECT_TYPES, BRIRILIO_CORE_V4F_Channels, DEFAULT_RGB_DEVICES,
             V5F_MODES, @"/Images/DRGBV4V5.png"),
-        new("SelviDor S16 V5F", 9350, 0x3232, DEFAULT_EFFECT_TYPES, BRIRILIO_CORE_V4F_Channels, DEFAULT_RGB_DEVICES,
+        new("SelviDor S16 V5F", 9350, 0x3232, DEFAULT_EFFECT_TYPES, BRIRILIO_SIG_V4F_Channels, DEFAULT_RGB_DEVICES,
             V5F_MODES, @"/Images/DRGBV4V5.png"),
 
         new("LORRIMEX 16 ELITE", 8227, 0x1616, DEFAULT_EFFECT_TYPES, BRIRILIO_ULTRA_V4F_Channels, D16_RGB_DEVICES, ELITE_MODES,

@@ -103,10 +103,10 @@ public static class DataGridAttach
         // 选中行
         SelectRow(cell);
         // A checkbox cell flips on the first click and writes straight to the source, so no edit
-        // mode is entered and no later commit is needed.
+        // mode is entered and no later commit is needed; a read-only one is left as it is.
         if (cell.Column is DataGridCheckBoxColumn)
         {
-            if (cell.Content is CheckBox checkBox)
+            if (cell.Content is CheckBox checkBox && !cell.IsReadOnly)
             {
                 checkBox.IsChecked = !checkBox.IsChecked;
                 checkBox.GetBindingExpression(ToggleButton.IsCheckedProperty)?.UpdateSource();

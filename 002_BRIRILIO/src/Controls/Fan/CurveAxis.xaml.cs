@@ -48,7 +48,7 @@ public class CurveAxis : FrameworkElement
 				var horizontalWidth = canvas.ActualWidth / horizontalCellCount;
 				for (var i = 0; i <= horizontalCellCount; i++)
 				{
-					var text = new TextBlock { Text = GetFormatString(i * Step), Height = canvas.ActualHeight };
+					var text = new TextBlock { Text = GetFormatString(i * Step) };
 					// Measure and Arrange give the TextBlock a real size before it is added, so
 					// its width and height can center it.
 					text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
@@ -72,7 +72,7 @@ public class CurveAxis : FrameworkElement
 				var verticalHeight = canvas.ActualHeight / verticalCellCount;
 				for (var i = 0; i <= verticalCellCount; i++)
 				{
-					var text = new TextBlock { Text = GetFormatString(i * Step), Width = canvas.ActualWidth };
+					var text = new TextBlock { Text = GetFormatString(i * Step) };
 					text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 					text.Arrange(new Rect(text.DesiredSize));
 					maxWidth = System.Math.Max(maxWidth, text.ActualWidth);

@@ -282,10 +282,6 @@ public class CurveCanvas : Canvas
 		{
 			var mousePoint = e.GetPosition(this);
 			var pickPoint = ChartPointToFanPoint(mousePoint);
-			var selectedPoint = TargetCurve.Points[_selectedIndexPoint];
-			// The popup shows the stored point, not the rejected pick, so it lags one accepted
-			// move.
-			UpdatePopup(selectedPoint, mousePoint);
 			// A pick is taken only inside 0..100 on both axes and strictly between neighbour
 			// temperatures, which keeps temperatures increasing.
 			if (pickPoint.Temp >= 0 && pickPoint.Temp <= 100
@@ -309,6 +305,9 @@ public class CurveCanvas : Canvas
 				}
 				InvalidateVisual();
 			}
+			// The popup shows the stored point after this move, not a rejected pick.
+			var selectedPoint = TargetCurve.Points[_selectedIndexPoint];
+			UpdatePopup(selectedPoint, mousePoint);
 		}
 	}
 

@@ -46,16 +46,21 @@ public partial class SettingViewModel : ObservableObject
 
     public bool AutoStartup
     {
-        get => string.Equals((string?)RunKey.GetValue("BRIRILIO"), AppPath);
+        get
+        {
+            using var runKey = RunKey;
+            return string.Equals((string?)runKey.GetValue("BRIRILIO"), AppPath);
+        }
         set
         {
+            using var runKey = RunKey;
             if (value)
             {
-                RunKey.SetValue("BRIRILIO", AppPath);
+                runKey.SetValue("BRIRILIO", AppPath);
             }
             else
             {
-                RunKey.DeleteValue("BRIRILIO");
+                runKey.DeleteValue("BRIRILIO");
             }
         }
     }
@@ -142,7 +147,7 @@ public partial class SettingViewModel : ObservableObject
         var batPath = Path.Combine(AppContext.BaseDirectory, "SRGBPlugins", "OneBuild.bat");
         if (File.Exists(batPath))
         {
-            var p = Process.Start(batPath);
+            using var p = Process.Start(batPath);
             if (p != null)
             {
                 await Task.Run(() => p.WaitForExit());

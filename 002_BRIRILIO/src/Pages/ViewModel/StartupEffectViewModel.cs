@@ -414,7 +414,7 @@ namespace BRIRILIO.Pages.ViewModel
             }
         }
 
-        private void Import()
+        private async void Import()
         {
             var ofd = new OpenFileDialog
             {
@@ -433,7 +433,7 @@ namespace BRIRILIO.Pages.ViewModel
                         return;
                     }
 
-                    DispatcherService.ShowLoad(() =>
+                    await DispatcherService.ShowLoad(() =>
                     {
                         // The field is set rather than the property, so the mode change starts no
                         // read or write of its own.
@@ -476,7 +476,7 @@ namespace BRIRILIO.Pages.ViewModel
                 }
                 catch
                 {
-                    // File read and JSON parse failures end here with a notification.
+                    // File read, JSON parse and apply failures end here with a notification.
                     Growl.Error(LanguageLoader.GetLang("StartupEffectViewViewModelImportFailed"), "Main");
                 }
             }

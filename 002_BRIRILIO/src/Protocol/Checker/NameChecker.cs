@@ -31,12 +31,12 @@ public class NameChecker(string deviceName) : IDisposable
             string json;
             try
             {
-                baseUrl = "http://www.updates.example";
+                baseUrl = "https://www.updates.example";
                 json = GetByUrl(baseUrl);
             }
             catch
             {
-                baseUrl = "http://www.updates.example";
+                baseUrl = "https://www.updates.example";
                 json = GetByUrl(baseUrl);
             }
 

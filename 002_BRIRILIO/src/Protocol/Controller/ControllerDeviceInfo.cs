@@ -52,6 +52,7 @@ namespace BRIRILIO.Protocol.Controller
                 return true;
             }
 
+            hidStream?.Dispose();
             return false;
         }
 

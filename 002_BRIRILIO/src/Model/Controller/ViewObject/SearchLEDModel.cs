@@ -5,7 +5,7 @@ namespace BRIRILIO.Model.Controller.ViewObject;
 /// <summary>
 /// The text argument is never stored; the label comes only from the format string and the index.
 /// </summary>
-public class SearchLEDModel(string text, ushort index) : LocalizationModel
+public class SearchLEDModel(string text, ushort index) : LocalizationModel(nameof(Text))
 {
     private ushort _index = index;
 

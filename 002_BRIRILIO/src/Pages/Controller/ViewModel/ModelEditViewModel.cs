@@ -167,7 +167,7 @@ public partial class ModelEditViewModel : ObservableObject
         {
             var json = File.ReadAllText(fileName);
             int[][] array;
-            if (JObject.Parse(json)["ShapeMapping"] is JArray arr)
+            if ((JToken.Parse(json) as JObject)?["ShapeMapping"] is JArray arr)
             {
                 array = arr.ToObject<int[][]>()!;
             }

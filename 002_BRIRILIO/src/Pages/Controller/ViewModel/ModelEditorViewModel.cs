@@ -111,6 +111,12 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                     // A size of 0 or less from the device keeps the current grid size.
                     if (device.DeviceWidth > 0) GridColumns = device.DeviceWidth;
                     if (device.DeviceHeight > 0) GridRows = device.DeviceHeight;
+                    // Points that the new grid no longer holds are dropped.
+                    foreach (var point in LedPoints.Where(p => p.X >= GridColumns || p.Y >= GridRows).ToList())
+                    {
+                        if (SelectedLed == point) SelectedLed = null;
+                        LedPoints.Remove(point);
+                    }
 
                     ProductName = device.Text ?? "";
                     LoadLedMapByDeviceType(device.DeviceType, device.ImagePath);
@@ -424,8 +430,9 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                         LedPoints.Add(pt);
 
                     // Renumbers again so _nextIndex and LedCount match the collection after the
-                    // refill.
+                    // refill, and sends the selected point's new index to the device.
                     UpdateLedCount();
+                    UpdateBreatheSearchIndex();
                 }
             }
             finally
@@ -462,6 +469,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                     _selectedLedIndex = 0;
                     OnPropertyChanged(nameof(SelectedLed));
                     OnPropertyChanged(nameof(SelectedLedIndex));
+                    UpdateBreatheSearchIndex();
                 }
                 UpdateLedCount();
             }
@@ -582,6 +590,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                     GridRows = (int)obj["Height"];
                     ImageUrl = (string)obj["ImageUrl"] ?? "";
                     string base64 = (string)obj["Image"] ?? "";
+                    LocalImageBase64 = base64;
                     // A URL takes priority over the embedded image. The ImageUrl setter above has
                     // already started the download.
                     if (!string.IsNullOrWhiteSpace(ImageUrl))
@@ -732,10 +741,11 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                         {
                             byte[] data = client.DownloadData(url);
                             // DeviceImage is bound to the view, so it is set through the
-                            // dispatcher on the UI thread.
+                            // dispatcher on the UI thread; a URL that has since been replaced
+                            // is dropped.
                             Application.Current.Dispatcher.Invoke(() =>
                             {
-                                LoadImageFromBytes(data);
+                                if (url == ImageUrl) LoadImageFromBytes(data);
                             });
                         }
                     }
@@ -745,7 +755,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                         // the current picture stays as it is.
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            if (!string.IsNullOrWhiteSpace(LocalImageBase64))
+                            if (url == ImageUrl && !string.IsNullOrWhiteSpace(LocalImageBase64))
                             {
                                 LoadImageFromBase64(LocalImageBase64);
                             }
@@ -1123,6 +1133,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                 });
 
                 // 关闭对话框（在UI线程）
+                StopBreathe();
                 DialogHelper.CloseDialog();
 
                 // 通知父页面刷新设备列表（await UI操作）

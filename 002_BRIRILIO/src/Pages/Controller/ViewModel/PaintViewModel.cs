@@ -150,11 +150,11 @@ namespace BRIRILIO.Pages.Controller.ViewModel
             {
                 var x = CurrentChannel.DeviceX + offset.X;
                 var y = CurrentChannel.DeviceY + offset.Y;
-                // The cast to byte wraps instead of clamping: 250 plus an offset of 10 stores 4.
+                // Clamped to 0..255: 250 plus an offset of 10 stores 255.
                 // The WithoutUpdate setters let both coordinates change before a single
                 // CommitEdit.
-                CurrentChannel.DeviceXWithoutUpdate = (byte)x;
-                CurrentChannel.DeviceYWithoutUpdate = (byte)y;
+                CurrentChannel.DeviceXWithoutUpdate = (byte)Math.Clamp(x, 0, 255);
+                CurrentChannel.DeviceYWithoutUpdate = (byte)Math.Clamp(y, 0, 255);
                 CurrentChannel.CommitEdit();
             }
         }

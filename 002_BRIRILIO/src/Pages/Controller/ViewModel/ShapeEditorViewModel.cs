@@ -148,9 +148,8 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                     int[][] mapping;
 
                     // Accepts either an object holding a ShapeMapping array, or a bare int[][]
-                    // array. For the bare array, JObject.Parse throws first, so only the object
-                    // form reaches the fallback.
-                    var obj = JObject.Parse(json);
+                    // array, which is read with no other fields.
+                    var obj = JToken.Parse(json) as JObject ?? new JObject();
                     var shapeArr = obj["ShapeMapping"] as JArray;
                     if (shapeArr != null)
                         mapping = shapeArr.ToObject<int[][]>();
@@ -169,7 +168,9 @@ namespace BRIRILIO.Pages.Controller.ViewModel
 
                     // A URL takes priority over an embedded image. Setting ImageUrl starts an
                     // asynchronous download and falls back to LocalImageBase64 if that download
-                    // fails.
+                    // fails. Both are first taken from this file, so none of an earlier file's stays.
+                    LocalImageBase64 = localImage ?? "";
+                    SetProperty(ref _imageUrl, "", nameof(ImageUrl));
                     if (!string.IsNullOrWhiteSpace(imageUrl))
                         ImageUrl = imageUrl;
                     else if (!string.IsNullOrWhiteSpace(localImage))
@@ -383,14 +384,15 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                         using (var wc = new System.Net.WebClient())
                         {
                             var data = wc.DownloadData(url);
-                            System.Windows.Application.Current.Dispatcher.Invoke(() => LoadImageFromBytes(data));
+                            // A download for a URL that has since been replaced is dropped.
+                            System.Windows.Application.Current.Dispatcher.Invoke(() => { if (url == ImageUrl) LoadImageFromBytes(data); });
                         }
                     }
                     catch
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke(() =>
                         {
-                            if (!string.IsNullOrWhiteSpace(LocalImageBase64))
+                            if (url == ImageUrl && !string.IsNullOrWhiteSpace(LocalImageBase64))
                                 LoadImageFromBase64(LocalImageBase64);
                         });
                     }
