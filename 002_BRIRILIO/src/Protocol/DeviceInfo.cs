@@ -716,7 +716,7 @@ public static class DeviceInfo
         new("StartupEffectViewEffect3", @"/Images/2单色呼吸.png", 2,
             EffectDisabled.Width | EffectDisabled.Color4),
         new("StartupEffectViewEffect4", @"/Images/3纯色.png", 3,
-            EffectDisabled.RanbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
+            EffectDisabled.RainbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
             EffectDisabled.Speed | EffectDisabled.Width | EffectDisabled.Color4),
         new("StartupEffectViewEffect100", @"/Images/100彩虹光谱.png", 100,
             EffectDisabled.RandomColor | EffectDisabled.RainbowStyle | EffectDisabled.Color1 | EffectDisabled.Color2 |
@@ -809,14 +809,14 @@ public static class DeviceInfo
         new("StartupEffectViewEffect18", @"/Images/17流星MAX.png", 17, EffectDisabled.None),
         new("StartupEffectViewEffect19", @"/Images/18堆叠MAX.png", 18, EffectDisabled.None),
         new("StartupEffectViewEffect20", @"/Images/19栅栏.png", 19,
-            EffectDisabled.RanbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
+            EffectDisabled.RainbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
             EffectDisabled.Color4),
         new("StartupEffectViewEffect21", @"/Images/20光刃三.png", 20, EffectDisabled.Color2),
         new("StartupEffectViewEffect22", @"/Images/21光刃二.png", 21, EffectDisabled.Color2),
         new("StartupEffectViewEffect23", @"/Images/22光刃一.png", 22, EffectDisabled.Color2),
         new("StartupEffectViewEffect24", @"/Images/23序列随机.png", 23, EffectDisabled.Color4),
         new("StartupEffectViewEffect25", @"/Images/24序列开机.png", 24,
-            EffectDisabled.RanbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
+            EffectDisabled.RainbowGradient | EffectDisabled.RandomColor | EffectDisabled.RainbowStyle |
             EffectDisabled.Color2 | EffectDisabled.Color4),
         new("StartupEffectViewEffect26", @"/Images/25中心扩散.png", 25, EffectDisabled.Color4),
         new("StartupEffectViewEffect27", @"/Images/26随机扩散.png", 26, EffectDisabled.Color4),

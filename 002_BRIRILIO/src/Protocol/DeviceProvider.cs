@@ -84,8 +84,8 @@ namespace BRIRILIO.Protocol
             var serviceProvider = new Microsoft.Extensions.DependencyInjection.ServiceCollection();
             // The device registers its own services and reports which type to resolve, so the
             // caller never needs to know the concrete view model type.
-            device.AddService(serviceProvider,out var typeFinalType);
-            return serviceProvider.BuildServiceProvider().GetRequiredService(typeFinalType);
+            device.AddService(serviceProvider,out var serviceType);
+            return serviceProvider.BuildServiceProvider().GetRequiredService(serviceType);
         }
 
         public async System.Threading.Tasks.Task ManualRefreshDevice()
@@ -99,8 +99,8 @@ namespace BRIRILIO.Protocol
         /// <summary>
         /// Destroys the IOC context of the current device.
         /// </summary>
-        /// <param name="Closed">The event hanlder that was linked to device.Closed in CreateDeviceIOC.</param>
-        public void DestoryDeviceIOC(EventHandler Closed)
+        /// <param name="Closed">The event handler that was linked to device.Closed in CreateDeviceIOC.</param>
+        public void DestroyDeviceIOC(EventHandler Closed)
         {
             var device = CurrentDevice;
             if (device != null)
@@ -114,12 +114,12 @@ namespace BRIRILIO.Protocol
         /// <summary>
         /// Initial IOC context for separate module.
         /// </summary>
-        /// <param name="Closed">The event hanlder that linking to device.Closed in the newly created IOC.</param>
+        /// <param name="Closed">The event handler that linking to device.Closed in the newly created IOC.</param>
         /// <returns>The serviceProvider: Microsoft.Extensions.DependencyInjection.ServiceProvider in this case. </returns>
         public object CreateDeviceIOC(IDeviceConnection device , EventHandler Closed)
         {
             // CurrentDevice is replaced without detaching a handler from the previous one, so
-            // callers should call DestoryDeviceIOC first.
+            // callers should call DestroyDeviceIOC first.
             CurrentDevice = device;
             CurrentDevice.Closed += Closed;
 

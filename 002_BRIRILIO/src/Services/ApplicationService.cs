@@ -18,7 +18,7 @@ namespace BRIRILIO.Services
         /// Read once at construction; the silent switch must be spelled exactly as it is checked.
         /// </summary>
         public readonly string[] EnvironmentArgs = Environment.GetCommandLineArgs();
-        public bool SlientMode => EnvironmentArgs.Contains("-slient");
+        public bool SilentMode => EnvironmentArgs.Contains("-slient");
 
         public async Task ShowAsync()
         {
@@ -26,7 +26,7 @@ namespace BRIRILIO.Services
             // setup block startup.
             InstallPawnIO();
             LoadWindow? loadWindow = null;
-            if (!SlientMode)
+            if (!SilentMode)
             {
                 loadWindow = App.GetService<LoadWindow>();
                 loadWindow.Show();
@@ -54,7 +54,7 @@ namespace BRIRILIO.Services
                 await DeviceProvider.Default.ManualRefreshDevice();
                 var mainWindow = App.GetService<MainWindow>();
                 // In silent mode the window is created but stays hidden in the tray.
-                if (!SlientMode)
+                if (!SilentMode)
                 {
                     mainWindow.Show();
                 }

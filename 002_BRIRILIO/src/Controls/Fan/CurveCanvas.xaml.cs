@@ -53,30 +53,30 @@ public class CurveCanvas : Canvas
 		set { SetValue(AxisYProperty, value); }
 	}
 
-	public static readonly DependencyProperty BorderThinknessProperty =
+	public static readonly DependencyProperty BorderThicknessProperty =
 		DependencyProperty.Register(
-			"BorderThinkness",
+			"BorderThickness",
 			typeof(double),
 			typeof(CurveCanvas),
 			new FrameworkPropertyMetadata(1.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
-	public double BorderThinkness
+	public double BorderThickness
 	{
-		get { return (double)GetValue(BorderThinknessProperty); }
-		set { SetValue(BorderThinknessProperty, value); }
+		get { return (double)GetValue(BorderThicknessProperty); }
+		set { SetValue(BorderThicknessProperty, value); }
 	}
 
-	public static readonly DependencyProperty PointLineThinknessProperty =
+	public static readonly DependencyProperty PointLineThicknessProperty =
 		DependencyProperty.Register(
-			"PointLineThinkness",
+			"PointLineThickness",
 			typeof(double),
 			typeof(CurveCanvas),
 			new FrameworkPropertyMetadata(3.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
-	public double PointLineThinkness
+	public double PointLineThickness
 	{
-		get { return (double)GetValue(PointLineThinknessProperty); }
-		set { SetValue(PointLineThinknessProperty, value); }
+		get { return (double)GetValue(PointLineThicknessProperty); }
+		set { SetValue(PointLineThicknessProperty, value); }
 	}
 
 	public static readonly DependencyProperty BorderBrushProperty =
@@ -92,17 +92,17 @@ public class CurveCanvas : Canvas
 		set { SetValue(BorderBrushProperty, value); }
 	}
 
-	public static readonly DependencyProperty PointBurshProperty =
+	public static readonly DependencyProperty PointBrushProperty =
 		DependencyProperty.Register(
-			"PointBursh",
+			"PointBrush",
 			typeof(Brush),
 			typeof(CurveCanvas),
 			new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
 
-	public Brush PointBursh
+	public Brush PointBrush
 	{
-		get { return (Brush)GetValue(PointBurshProperty); }
-		set { SetValue(PointBurshProperty, value); }
+		get { return (Brush)GetValue(PointBrushProperty); }
+		set { SetValue(PointBrushProperty, value); }
 	}
 
 	public static readonly DependencyProperty PointSizeProperty =
@@ -170,7 +170,7 @@ public class CurveCanvas : Canvas
 	{
 		base.OnRender(drawingContext);
 
-		var pen = new Pen(BorderBrush, BorderThinkness);
+		var pen = new Pen(BorderBrush, BorderThickness);
 		var verticalLineWidth = ActualWidth / 10;
 		for (var i = 0; i <= 10; i++)
 		{
@@ -185,14 +185,14 @@ public class CurveCanvas : Canvas
 			drawingContext.DrawLine(pen, new Point(0, y), new Point(ActualWidth, y));
 		}
 
-		var tempLinePen = new Pen(TempLineBrush, BorderThinkness);
+		var tempLinePen = new Pen(TempLineBrush, BorderThickness);
 		// Only X matters: a vertical line at SensorTemp across the full height.
 		var tempPoint = FanPointToChartPoint(new FanPoint(SensorTemp, 0));
 		drawingContext.DrawLine(tempLinePen, new Point(tempPoint.X, 0), new Point(tempPoint.X, ActualHeight));
 
 		if (TargetCurve != null)
 		{
-			var valuePointLinePen = new Pen(PointBursh, PointLineThinkness);
+			var valuePointLinePen = new Pen(PointBrush, PointLineThickness);
 			for (var i = 0; i < TargetCurve.Points.Length; i++)
 			{
 				var point = TargetCurve.Points[i];
@@ -218,7 +218,7 @@ public class CurveCanvas : Canvas
 					drawingContext.DrawLine(valuePointLinePen, lastChartPoint, chartPoint);
 				}
 				//Draw Points
-				drawingContext.DrawEllipse(PointBursh, null, chartPoint, PointSize, PointSize);
+				drawingContext.DrawEllipse(PointBrush, null, chartPoint, PointSize, PointSize);
 			}
 		}
 	}

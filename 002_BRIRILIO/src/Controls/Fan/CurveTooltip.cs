@@ -8,13 +8,13 @@ namespace BRIRILIO.Controls.Fan
     /// The template must supply TextBlock elements with these names, because OnApplyTemplate casts
     /// each part to TextBlock.
     /// </summary>
-    [TemplatePart(Name = ElementTemppBlock, Type = typeof(Label))]
+    [TemplatePart(Name = ElementTempBlock, Type = typeof(Label))]
     [TemplatePart(Name = ElementPercentBlock, Type = typeof(Label))]
     public class CurveTooltip : Control
     {
         #region Constants
 
-        private const string ElementTemppBlock = "PART_TempBlock";
+        private const string ElementTempBlock = "PART_TempBlock";
         private const string ElementPercentBlock = "PART_PercentBlock";
 
         #endregion
@@ -39,7 +39,7 @@ namespace BRIRILIO.Controls.Fan
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            _tempLabel = (TextBlock) GetTemplateChild(ElementTemppBlock);
+            _tempLabel = (TextBlock) GetTemplateChild(ElementTempBlock);
             _percentLabel = (TextBlock) GetTemplateChild(ElementPercentBlock);
         }
         

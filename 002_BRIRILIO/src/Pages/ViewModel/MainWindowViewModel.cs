@@ -20,7 +20,7 @@ public partial class MainWindowViewModel : ObservableObject
     [RelayCommand]
     private void OnDeviceBack()
     {
-        DeviceProvider.Default.DestoryDeviceIOC(OnDeviceClosed);
+        DeviceProvider.Default.DestroyDeviceIOC(OnDeviceClosed);
         Content = App.GetService<MainMenuView>();
     }
 

@@ -141,11 +141,11 @@ namespace BRIRILIO.Protocol.Controller
                     // (30-70)/(40-60) = 2 and offset = 70-60*2 = -50, so a reading of 50 gives
                     // 50*2-50 = 50.
                     int deltaTemp = lastClosestPoint.Temp - point.Temp;
-                    float pwmPliers = (float)(lastClosestPoint.Percent - point.Percent) / deltaTemp;
-                    float transition = point.Percent - point.Temp * pwmPliers;
+                    float slope = (float)(lastClosestPoint.Percent - point.Percent) / deltaTemp;
+                    float offset = point.Percent - point.Temp * slope;
 
                     // The cast to byte truncates the fraction instead of rounding it.
-                    return (byte)(curvePoint * pwmPliers + transition);
+                    return (byte)(curvePoint * slope + offset);
                 }
             }
 

@@ -37,13 +37,13 @@ namespace BRIRILIO.Protocol.Controller
 			// power-time handlers stay attached for the life of this object.
 			foreach (ChannelModel item in Channels)
 			{
-				item.PropertyCommited += OnChannelPropertyCommit;
+				item.PropertyCommitted += OnChannelPropertyCommit;
 			}
 			foreach (Model.Controller.Fan.FanModel fan in Device.Fans)
 			{
-				fan.PropertyCommited += OnFanPropertyCommit;
+				fan.PropertyCommitted += OnFanPropertyCommit;
 			}
-			PowerTime.PropertyCommited += OnPowerPropertyCommited;
+			PowerTime.PropertyCommitted += OnPowerPropertyCommit;
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace BRIRILIO.Protocol.Controller
 		/// <summary>
 		///     休眠等待时间属性提交命令
 		/// </summary>
-		private void OnPowerPropertyCommited(object sender, EventArgs e)
+		private void OnPowerPropertyCommit(object sender, EventArgs e)
 		{
 			// A committed power-time change is sent through the startup effect view model, which
 			// writes and then reads back with a loading indicator.
@@ -139,7 +139,7 @@ namespace BRIRILIO.Protocol.Controller
 			Worker.Dispose();
 			foreach (Model.Controller.Fan.FanModel fan in Device.Fans)
 			{
-				fan.PropertyCommited -= OnFanPropertyCommit;
+				fan.PropertyCommitted -= OnFanPropertyCommit;
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace BRIRILIO.Protocol.Controller
 				byte linkRGB = effect.LinkRGB.BoolToByte();
 				byte randomColor = effect.RandomColor.BoolToByte();
 				byte deviceType = channel.Device.DeviceType;
-				byte deivceCount = channel.DeviceCount;
+				byte deviceCount = channel.DeviceCount;
 				byte testFont = channel.TestFont.Type;
 				byte ledCountHigh = 0;
 				byte ledCountLow = 0;
@@ -263,7 +263,7 @@ namespace BRIRILIO.Protocol.Controller
 				// offsets read back in ReadDeviceData and ReadChannelData.
 				byte[] buffer = {
 					0x00, 0x30, deviceIndex, 0xAA, channel.Index,
-					deviceType, deivceCount, ledCountHigh, ledCountLow, deviceWidthHigh,
+					deviceType, deviceCount, ledCountHigh, ledCountLow, deviceWidthHigh,
 					deviceWidthLow, deviceHeight, effect.EffectByte, effect.EffectWidth, effect.EffectSpeed,
 					effect.RainbowStyle, channel.DeviceAngle, channel.DeviceX, channel.DeviceY, channel.DeviceMultiple,
 					effect.Brightness, (byte)effect.HueG, (byte)effect.HueR, (byte)effect.HueB, color1.G,
@@ -410,18 +410,18 @@ namespace BRIRILIO.Protocol.Controller
 			{
 				// Packet count is ceiling(ledCount / 26), e.g. 60 LEDs give 3 packets of 26, 26
 				// and 8 points.
-				for (byte curBag = 0; curBag < packetCount; curBag++)
+				for (byte packetIndex = 0; packetIndex < packetCount; packetIndex++)
 				{
 					// The final packet carries 1 so the controller knows the point list is
 					// complete.
-					byte last = (curBag == packetCount - 1).BoolToByte();
+					byte last = (packetIndex == packetCount - 1).BoolToByte();
 					List<byte> bufferList = new List<byte>(13)
 					{
 						0x00, 0x30, 0x37, rgb.DeviceType, 0x01,
 						ledCountHigh, ledCountLow, widthHigh, widthLow, heightHigh,
-						heightLow, curBag, last
+						heightLow, packetIndex, last
 					};
-					foreach (Point point in points.Skip(curBag * 26).Take(26))
+					foreach (Point point in points.Skip(packetIndex * 26).Take(26))
 					{
 						// Coordinates are truncated to a byte each, so values above 255 or below 0
 						// wrap.
@@ -452,15 +452,15 @@ namespace BRIRILIO.Protocol.Controller
 			{
 				// The byte loop counter limits this to 255 packets; more would wrap and loop
 				// forever.
-				for (byte curBag = 0; curBag < datas.Length; curBag++)
+				for (byte packetIndex = 0; packetIndex < datas.Length; packetIndex++)
 				{
-					byte last = (curBag == datas.Length - 1).BoolToByte();
+					byte last = (packetIndex == datas.Length - 1).BoolToByte();
 					List<byte> bufferList = new List<byte>(7)
 					{
 						0x00, 0x30, 0x37, 0x31, mode.Type,
-						curBag, last
+						packetIndex, last
 					};
-					bool[] data = datas[curBag];
+					bool[] data = datas[packetIndex];
 					BitArray bitVal = new BitArray(data);
 					byte[] buffer = new byte[8];
 					// Each packet holds at most 64 pixels in 8 bytes, most significant bit first;

@@ -9,7 +9,7 @@ namespace BRIRILIO.Model.Controller.Enum;
 public enum EffectDisabled
 {
     None = 0,
-    RanbowGradient = 1,
+    RainbowGradient = 1,
     RandomColor = 2,
     Sync = 4,
     Speed = 8,

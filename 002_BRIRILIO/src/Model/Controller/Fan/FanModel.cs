@@ -20,7 +20,7 @@ public partial class FanModel(int fanIndex, byte fanValue, ModeModel fanStatic) 
     /// <summary>
     /// This is raised only by the setters that commit, not by the WithoutUpdate setters.
     /// </summary>
-    public event EventHandler PropertyCommited;
+    public event EventHandler PropertyCommitted;
 
     public string Text => string.Format(LangProvider.Instance.FanModelFixed, FanIndex);
 
@@ -42,7 +42,7 @@ public partial class FanModel(int fanIndex, byte fanValue, ModeModel fanStatic) 
 
     /// <summary>
     /// This is for refreshing from the device: it updates the binding without raising
-    /// PropertyCommited, so no write-back loop starts.
+    /// PropertyCommitted, so no write-back loop starts.
     /// </summary>
     public byte FanValueWithoutUpdate
     {
@@ -89,6 +89,6 @@ public partial class FanModel(int fanIndex, byte fanValue, ModeModel fanStatic) 
 
     public void CommitEdit()
     {
-        PropertyCommited?.Invoke(this, EventArgs.Empty);
+        PropertyCommitted?.Invoke(this, EventArgs.Empty);
     }
 }

@@ -9,14 +9,14 @@ namespace BRIRILIO.Model.Controller.View
     using ModeModel = BRIRILIO.Model.Controller.ViewObject.ModeModel;
 
     /// <summary>
-    /// Power-on mode and delay. Plain setters notify PropertyCommited; the WithoutUpdate setters
+    /// Power-on mode and delay. Plain setters notify PropertyCommitted; the WithoutUpdate setters
     /// only update the bindings.
     /// </summary>
     public class PowerTimeModel : ObservableObject
     {
         private ModeModel powerOn;
 
-        public event EventHandler PropertyCommited;
+        public event EventHandler PropertyCommitted;
 
         public ModeModel PowerOn
         {
@@ -87,7 +87,7 @@ namespace BRIRILIO.Model.Controller.View
 
         public void PropertyCommit()
         {
-            PropertyCommited?.Invoke(this, EventArgs.Empty);
+            PropertyCommitted?.Invoke(this, EventArgs.Empty);
         }
     }
 }

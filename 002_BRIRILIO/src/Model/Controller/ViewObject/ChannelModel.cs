@@ -280,7 +280,7 @@ namespace BRIRILIO.Model.Controller.ViewObject
         }
 
         /// <summary>
-        /// Same conversion as ActualDeviceAngle but without raising PropertyCommited.
+        /// Same conversion as ActualDeviceAngle but without raising PropertyCommitted.
         /// </summary>
         public int ActualDeviceAngleWithoutUpdate
         {
@@ -397,7 +397,7 @@ namespace BRIRILIO.Model.Controller.ViewObject
         }
 
         /// <summary>
-        /// These WithoutUpdate setters refresh the bindings but do not raise PropertyCommited.
+        /// These WithoutUpdate setters refresh the bindings but do not raise PropertyCommitted.
         /// </summary>
         public byte DeviceCountWithoutUpdate
         {
@@ -421,16 +421,16 @@ namespace BRIRILIO.Model.Controller.ViewObject
         }
 
         /// <summary>
-        /// Occurs when [property commited].
+        /// Occurs when [property committed].
         /// </summary>
-        public event EventHandler PropertyCommited;
+        public event EventHandler PropertyCommitted;
 
         /// <summary>
         /// Commits the edit.
         /// </summary>
         public void CommitEdit()
         {
-            PropertyCommited?.Invoke(this, EventArgs.Empty);
+            PropertyCommitted?.Invoke(this, EventArgs.Empty);
         }
 
 

@@ -55,7 +55,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                 // The angle is sent in tens of degrees, truncated: 275 becomes 27, and 360 becomes
                 // 36. The write runs without being awaited, so the setter returns before the
                 // device is updated.
-                WriteAngleThanReadAllLoading((byte)(value / 10));
+                WriteAngleThenReadAllLoading((byte)(value / 10));
                 cacheCanvasAngle = value;
                 // After the current dispatcher work, the cached angle snaps back to 0 and the
                 // binding is told, so the canvas rotation returns to neutral once the value has
@@ -167,7 +167,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
             deviceIocService.Worker.DoBreatheJobTimeout(CurrentChannel, 0);
         }
 
-        private async void WriteAngleThanReadAllLoading(byte angle)
+        private async void WriteAngleThenReadAllLoading(byte angle)
         {
             await WriteAngleLoading(angle);
             // Reads the channel data back after the write, so the models reflect what the device

@@ -311,8 +311,8 @@ public partial class StartupEffectViewModel : ObservableObject
     /// When EffectType is null the masked value is null, which never equals None, so every option
     /// reports disabled until an effect is matched.
     /// </summary>
-    public bool RanbowGradientEnabled =>
-        (EffectType?.Disabled & EffectDisabled.RanbowGradient) == EffectDisabled.None;
+    public bool RainbowGradientEnabled =>
+        (EffectType?.Disabled & EffectDisabled.RainbowGradient) == EffectDisabled.None;
 
     public bool RandomColorEnabled => (EffectType?.Disabled & EffectDisabled.RandomColor) == EffectDisabled.None;
 

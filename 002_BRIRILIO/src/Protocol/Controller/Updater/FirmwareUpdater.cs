@@ -160,12 +160,12 @@ public class FirmwareUpdater : IDisposable
         return false;
     }
 
-    private bool CopyFirmwareFile(byte[] buffer, string deivcePath, bool deleteWrite)
+    private bool CopyFirmwareFile(byte[] buffer, string devicePath, bool deleteWrite)
     {
         try
         {
-            var dataSoureDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "System Volume Information");
-            var dataDestDir = Path.Combine(deivcePath, "System Volume Information");
+            var dataSourceDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "System Volume Information");
+            var dataDestDir = Path.Combine(devicePath, "System Volume Information");
             // Copy Data To device
             string[] dataPaths =
             [
@@ -178,15 +178,15 @@ public class FirmwareUpdater : IDisposable
 
             foreach (var dataPath in dataPaths)
             {
-                var sourceDataPath = Path.Combine(dataSoureDir, dataPath);
-                var descDataPath = Path.Combine(dataDestDir, dataPath);
-                File.Copy(sourceDataPath, descDataPath, true);
+                var sourceDataPath = Path.Combine(dataSourceDir, dataPath);
+                var destDataPath = Path.Combine(dataDestDir, dataPath);
+                File.Copy(sourceDataPath, destDataPath, true);
             }
 
-            var firmwarePath = Path.Combine(deivcePath, "FIRMWARE.BIN");
+            var firmwarePath = Path.Combine(devicePath, "FIRMWARE.BIN");
             if (deleteWrite)
             {
-                var upgradePath = Path.Combine(deivcePath, "upgrade.bin");
+                var upgradePath = Path.Combine(devicePath, "upgrade.bin");
                 File.Delete(firmwarePath);
                 File.WriteAllBytes(upgradePath, buffer);
             }
