@@ -124,8 +124,7 @@ namespace BRIRILIO.Protocol
             CurrentDevice.Closed += Closed;
 
             // Create a new one.
-            var ret = CreateDeviceServices(device);
-            return ret;
+            return CreateDeviceServices(device);
         }
         #endregion
     }

@@ -42,7 +42,7 @@ namespace BRIRILIO.Protocol.Controller
 
         public async Task ManualRefreshDevice()
         {
-            await Task.Run(new Action(QueueRefreshDevice));
+            await Task.Run(QueueRefreshDevice);
         }
 
         private void QueueRefreshDevice()

@@ -266,7 +266,7 @@ namespace BRIRILIO.Protocol.Controller
 					deviceType, deviceCount, ledCountHigh, ledCountLow, deviceWidthHigh,
 					deviceWidthLow, deviceHeight, effect.EffectByte, effect.EffectWidth, effect.EffectSpeed,
 					effect.RainbowStyle, channel.DeviceAngle, channel.DeviceX, channel.DeviceY, channel.DeviceMultiple,
-					effect.Brightness, (byte)effect.HueG, (byte)effect.HueR, (byte)effect.HueB, color1.G,
+					effect.Brightness, effect.HueG, effect.HueR, effect.HueB, color1.G,
 					color1.R, color1.B, color2.G, color2.R, color2.B,
 					color3.G, color3.R, color3.B, color4.G, color4.R,
 					color4.B, 0x00, testFont, 0x00, mirrorY,

@@ -836,8 +836,7 @@ namespace BRIRILIO.Pages.Controller.ViewModel
                 {
                     // JsonConvert.ToString returns the text already quoted and escaped, for
                     // example "Led3", so it can be written as raw JSON.
-                    string json = JsonConvert.ToString($"Led{p.Index}");
-                    return json;
+                    return JsonConvert.ToString($"Led{p.Index}");
                 }).ToArray(), 10);
 
             // 使用 JsonTextWriter 构建 JSON，保持 4 空格缩进

@@ -7,7 +7,6 @@ using BRIRILIO.Helper;
 using HandyControl.Properties.Langs;
 using Serilog;
 using System.IO;
-using System.Windows.Media.Media3D;
 using System.Windows;
 using BRIRILIO.Protocol;
 
